@@ -1,0 +1,12 @@
+public enum GUNS
+{
+	DESERTEAGLE,
+	AK47,
+	SG552,
+	M4A1,
+	MP5,
+	AUG,
+	P90,
+	Grenades,
+	NULL
+}

@@ -1,0 +1,6 @@
+public enum GameMode
+{
+	Level,
+	LevelMode = Level,
+	CustomMode
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+	GAMEPLAY = 0,
+	GAMESTART = GAMEPLAY,
+	GAMEMENU,
+	GAMESTORE
+}

@@ -1,0 +1,7 @@
+public enum StoreState
+{
+	StoreSetting,
+	StoreMedical,
+	StoreCoins,
+	StoreWeapons
+}
