@@ -107,14 +107,14 @@ public class Play : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ignores slider moves under 0.05 to avoid resetting the camera on tiny jitter. Here the range
-	/// is fixed at 37 rather than fovmax - fovmin; a value of 0.5 gives fovmin + 18.5.
+	/// Ignores slider moves under 0.05 to avoid resetting the camera on tiny jitter. Maps the
+	/// slider onto fovmin..fovmax as Start does.
 	/// </summary>
 	public void DoCameraFovS()
 	{
 		if (Mathf.Abs(preCameraFovSV - cameraFovS.sliderValue) >= 0.05f)
 		{
-			GameData.fov = cameraFovS.sliderValue * 37f + GameData.fovmin;
+			GameData.fov = cameraFovS.sliderValue * (GameData.fovmax - GameData.fovmin) + GameData.fovmin;
 			preCameraFovSV = cameraFovS.sliderValue;
 			Camera.mainCamera.fov = GameData.fov;
 		}
