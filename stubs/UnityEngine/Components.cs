@@ -92,11 +92,10 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public Vector3 velocity;
 
-        // A force held for one physics step of 0.02 s; the body is not moved further.
-        public void AddForce(Vector3 force) { velocity = velocity + force * (0.02f / mass); }
+        // A force held for one physics step of 0.02 s on a unit mass; the body is not moved further.
+        public void AddForce(Vector3 force) { velocity = velocity + force * 0.02f; }
     }
 
     public class ParticleSystem : Component

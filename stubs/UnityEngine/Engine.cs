@@ -83,15 +83,15 @@ namespace UnityEngine
             }
             foreach (var o in doomed)
             {
-                var gone = o is GameObject g ? g.Hierarchy().ToList() : new List<GameObject>();
-                foreach (var go in gone)
+                if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); continue; }
+                var root = (GameObject)o;
+                foreach (var go in root.Hierarchy().ToList())
                 {
                     go.destroyed = true;
-                    go.components.ForEach(c => c.destroyed = true);
+                    go.components.ForEach(x => x.destroyed = true);
                     objects.Remove(go);
                 }
-                if (o is GameObject root) root.transform.parent = null;
-                else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
+                root.transform.parent = null;
             }
             doomed.Clear();
         }
@@ -119,7 +119,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
     }
 

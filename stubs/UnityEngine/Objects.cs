@@ -138,7 +138,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) { return Engine.Live().FirstOrDefault(g => g.tag == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag).ToArray(); }
 
-        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Deliver(new[] { this }, method, value, options);
@@ -149,7 +148,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent) chain.Add(t.gameObject);
             Deliver(chain, method, value, options);
         }
-        public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Deliver(Hierarchy(), method, value, options);
@@ -183,10 +181,8 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
         public new string name { get { return gameObject.name; } }
-        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
         public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(method, value, options); }
         public void BroadcastMessage(string method, SendMessageOptions options) { gameObject.BroadcastMessage(method, null, options); }
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(method, value, options); }
