@@ -14,7 +14,6 @@ public class Stage
 	public Stage()
 	{
 		Engine.Reset(typeof(GameData).Assembly);
-		Obj("MainCamera", null, "MainCamera").AddComponent<Camera>().transform.position = new Vector3(0, 1.6f, 0);
 		menuPage = Obj("MenuPage");
 		storePage = Obj("StorePage");
 		playPage = Obj("PlayPage");
@@ -81,7 +80,8 @@ public class Stage
 		play.level = Label(playPage, "Level");
 		play.bloodV = Label(playPage, "Life");
 		play.needKills = Label(playPage, "Kills");
-		play.gameDesc = Obj("GameDesc", playPage);
+		play.gameDesc = Obj("GameDesc");
+		play.gameDesc.SetActive(false);
 		Obj("Sight", playPage);
 		GameObject blood = Obj("BloodValue", playPage);
 		blood.AddComponent<OnClickSC>();
@@ -94,8 +94,8 @@ public class Stage
 		storePage.SetActiveRecursively(false);
 		playPage.SetActiveRecursively(false);
 
-		// Each map: the player's post straight below the camera, a hiding place beside it and a
-		// medkit spawn in the line of fire; a wall further ahead.
+		// Each map: the player's post, a hiding place beside it and a medkit spawn in the line of
+		// fire; a wall further ahead.
 		for (int m = 1; m <= 3; m++)
 		{
 			Obj("PlayerPos" + m, null, "PlayerPos" + m);
@@ -123,6 +123,7 @@ public class Stage
 			GameObject root = sniper.weapons[i] = Prefab("_Player");
 			GameObject pc = Obj("PlayerController", root);
 			pc.transform.localPosition = new Vector3(0, 1.6f, 0);
+			Obj("MainCamera", pc, "MainCamera").AddComponent<Camera>();
 			if (i == (int)GUNS.NULL)
 			{
 				continue;

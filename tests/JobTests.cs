@@ -118,6 +118,12 @@ public class JobTests : GameTest
 		Assert.Equal(0, lastMsg);
 		stage.Wait(8);
 		Assert.False(Shown("GameDesc"));
+		for (int match = 2; match <= 3; match++)
+		{
+			stage.Tap("Back");
+			StartMatch();
+		}
+		Assert.False(Shown("GameDesc"));
 	}
 
 	[Fact]

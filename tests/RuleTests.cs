@@ -105,6 +105,7 @@ public class RuleTests : GameTest
 		stage.Key("w", 10);
 		float z = GameObject.Find("_Player").transform.position.z;
 		Assert.True(z > 2);
+		Assert.Equal(z, Camera.mainCamera.transform.position.z);
 		Application.platform = RuntimePlatform.Android;
 		stage.Key("w", 10);
 		Assert.Equal(z, GameObject.Find("_Player").transform.position.z);
