@@ -527,7 +527,7 @@ public class GameData : MonoBehaviour {
 	// Return currentTimeMillis
 	public static long currentTimeMillis() {
 		System.DateTime time1 = new System.DateTime(1970,1,1,0,0,0,0);
-		long currentTime = (long)(System.DateTime.Now - time1).TotalMilliseconds;
+		long currentTime = (long)(System.DateTime.UtcNow - time1).TotalMilliseconds;
 		return currentTime;
 	}
 

@@ -182,13 +182,13 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// qz marks a reload asked for by the button. Returns true when the caller must not fire: a
-    /// reload has started or the dry-fire feedback has played.
+    /// reload is under way or the dry-fire feedback has played.
     /// </summary>
     private bool ReloadGun(bool qz)
 		{
 				//在没有子弹情况下换子弹
 				if (bReload) {
-						return false;
+						return true;
 				}
 
 				if (qz || GameData.gunBullets [GameData.curSelectedGun] == 0) {

@@ -216,6 +216,13 @@ public class JobTests : GameTest
 		Assert.Equal(15, GameData.gunBullets[0]);
 		Assert.Equal(1, GameData.gunsBulletsClip[0]);
 		GameData.gunBullets[0] = 0;
+		stage.Tap("Reload");
+		stage.Tap("SwitchShoot");
+		stage.Tap("FireButton");
+		Assert.Equal(0, GameData.gunBullets[0]);
+		stage.Wait(2);
+		Assert.Equal(15, GameData.gunBullets[0]);
+		GameData.gunBullets[0] = 0;
 		GameData.gunsBulletsClip[0] = 0;
 		stage.Tap("FireButton");
 		stage.Wait(2);
