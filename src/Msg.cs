@@ -1,7 +1,4 @@
-using System;
-using System.Xml.Serialization;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// Pop-up dialog controller. Only one dialog is meant to be shown at a time; curMsgShow records

@@ -1,6 +1,4 @@
-using System.Xml.Serialization;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// Slider callback target that takes no action.

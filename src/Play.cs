@@ -1,7 +1,4 @@
-using System;
-using System.Xml.Serialization;
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// In-match HUD driver: health, ammo, kills, zoom slider, hiding and purchases during play, plus
