@@ -103,10 +103,9 @@ public class MenuSniper : MonoBehaviour
 			}
 			// Hides every gun icon and then shows only the selected one; curSelectedGun must be a
 			// valid index into gunsTexture.
-			GUITexture[] array = gunsTexture;
-			foreach (GUITexture gUITexture in array)
+			foreach (GUITexture gunTexture in gunsTexture)
 			{
-				gUITexture.gameObject.SetActiveRecursively(false);
+				gunTexture.gameObject.SetActiveRecursively(false);
 			}
 			gunsTexture[GameData.curSelectedGun].gameObject.SetActiveRecursively(true);
 			if (!GameData.bBuyedLb)
@@ -262,15 +261,13 @@ public class MenuSniper : MonoBehaviour
 	/// </summary>
 	private void switchPage(GameObject[] curPage, GameObject[] nextPage)
 	{
-		GameObject[] array = curPage;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject pageObject in curPage)
 		{
-			gameObject.SetActiveRecursively(false);
+			pageObject.SetActiveRecursively(false);
 		}
-		GameObject[] array2 = nextPage;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject pageObject in nextPage)
 		{
-			gameObject2.SetActiveRecursively(true);
+			pageObject.SetActiveRecursively(true);
 		}
 	}
 

@@ -77,7 +77,7 @@ public class Play : MonoBehaviour
 		medicalCount.text = string.Empty + GameData.medicalCount;
 		coinsCount.text = string.Empty + GameData.coinCount;
 		// lifeValue is on a 0..100 scale; for example 65 gives a slider value of 0.65.
-		bloodValue.sliderValue = (float)Player.lifeValue * 0.01f;
+		bloodValue.sliderValue = Player.lifeValue * 0.01f;
 		bloodV.text = string.Empty + Player.lifeValue + "/100";
 		if (GameData.curMode == GameMode.LevelMode)
 		{
@@ -124,17 +124,13 @@ public class Play : MonoBehaviour
 	private void DoBack()
 	{
 		bBack = false;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("GangstersDeath");
-		GameObject[] array2 = array;
-		foreach (GameObject gameObject in array2)
+		foreach (GameObject gangsterDeath in GameObject.FindGameObjectsWithTag("GangstersDeath"))
 		{
-			UnityEngine.Object.Destroy(gameObject.gameObject);
+			Destroy(gangsterDeath);
 		}
-		array = GameObject.FindGameObjectsWithTag("Gangsters");
-		array2 = array;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject gangster in GameObject.FindGameObjectsWithTag("Gangsters"))
 		{
-			UnityEngine.Object.Destroy(gameObject2.gameObject);
+			Destroy(gangster);
 		}
 		GameData.saveGunBullets();
 		GameData.gameState = GameState.GAMEMENU;
@@ -183,10 +179,9 @@ public class Play : MonoBehaviour
 					gameDesc.SetActiveRecursively(true);
 					GameData.saveShowGameDescCount(GameData.showGameDescCount + 1);
 				}
-				GUITexture[] array = gunsTexture;
-				foreach (GUITexture gUITexture in array)
+				foreach (GUITexture gunTexture in gunsTexture)
 				{
-					gUITexture.gameObject.SetActiveRecursively(false);
+					gunTexture.gameObject.SetActiveRecursively(false);
 				}
 				gunsTexture[GameData.curSelectedGun].gameObject.SetActiveRecursively(true);
 				updatePlayData();
@@ -217,11 +212,11 @@ public class Play : MonoBehaviour
 				hideNoTime = Time.time;
 				Player.bHide = !Player.bHide;
 				Messenger.Broadcast("buttonClick");
-				GameObject gameObject = GameObject.Find("_Player");
-				if ((bool)gameObject)
+				GameObject player = GameObject.Find("_Player");
+				if (player)
 				{
 					// Showing the hide icon means the player is hidden, so tapping it unhides.
-					gameObject.SendMessage("DoNoHide");
+					player.SendMessage("DoNoHide");
 				}
 			}
 			else if (GameData.hitGuiTexture(noHideTexture))
@@ -233,10 +228,10 @@ public class Play : MonoBehaviour
 				hideNoTime = Time.time;
 				Player.bHide = !Player.bHide;
 				Messenger.Broadcast("buttonClick");
-				GameObject gameObject2 = GameObject.Find("_Player");
-				if ((bool)gameObject2)
+				GameObject player = GameObject.Find("_Player");
+				if (player)
 				{
-					gameObject2.SendMessage("DoHide");
+					player.SendMessage("DoHide");
 				}
 			}
 			else if (GameData.hitGuiTexture(switchTexture))
@@ -265,10 +260,10 @@ public class Play : MonoBehaviour
 			else if (GameData.hitGuiTexture(clipTexture))
 			{
 				// Buys 5 ammo units at the current gun's price, or fewer if coins run short.
-				int num = ClickBuy(5, GameData.gunsBulletsPrice[GameData.curSelectedGun]);
-				if (num != 0)
+				int bought = ClickBuy(5, GameData.gunsBulletsPrice[GameData.curSelectedGun]);
+				if (bought != 0)
 				{
-					GameData.saveGunBulletsClip(GameData.curSelectedGun, GameData.gunsBulletsClip[GameData.curSelectedGun] + num);
+					GameData.saveGunBulletsClip(GameData.curSelectedGun, GameData.gunsBulletsClip[GameData.curSelectedGun] + bought);
 					updatePlayData();
 				}
 			}
@@ -293,10 +288,10 @@ public class Play : MonoBehaviour
 				else
 				{
 					// With no medkits left, the tap buys up to 5 instead of healing.
-					int num2 = ClickBuy(5, GameData.medicalPrice);
-					if (num2 != 0)
+					int bought = ClickBuy(5, GameData.medicalPrice);
+					if (bought != 0)
 					{
-						GameData.saveMedical(GameData.medicalCount + num2);
+						GameData.saveMedical(GameData.medicalCount + bought);
 					}
 				}
 				updatePlayData();
@@ -308,15 +303,13 @@ public class Play : MonoBehaviour
 
 	private void switchPage(GameObject[] curPage, GameObject[] nextPage)
 	{
-		GameObject[] array = curPage;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject pageObject in curPage)
 		{
-			gameObject.SetActiveRecursively(false);
+			pageObject.SetActiveRecursively(false);
 		}
-		GameObject[] array2 = nextPage;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject pageObject in nextPage)
 		{
-			gameObject2.SetActiveRecursively(true);
+			pageObject.SetActiveRecursively(true);
 		}
 	}
 
@@ -327,19 +320,19 @@ public class Play : MonoBehaviour
 	/// </summary>
 	public int ClickBuy(int count, int price)
 	{
-		int num = count * price;
-		if (GameData.coinCount >= num)
+		int cost = count * price;
+		if (GameData.coinCount >= cost)
 		{
-			GameData.saveCoinCount(GameData.coinCount - num);
-			Messenger<int, string>.Broadcast("showMsg", 2, string.Empty + num);
+			GameData.saveCoinCount(GameData.coinCount - cost);
+			Messenger<int, string>.Broadcast("showMsg", 2, string.Empty + cost);
 			return count;
 		}
-		int num2 = GameData.coinCount / price;
-		if (num2 > 0)
+		int affordable = GameData.coinCount / price;
+		if (affordable > 0)
 		{
-			GameData.saveCoinCount(GameData.coinCount - num2 * price);
-			Messenger<int, string>.Broadcast("showMsg", 2, string.Empty + num2 * price);
-			return num2;
+			GameData.saveCoinCount(GameData.coinCount - affordable * price);
+			Messenger<int, string>.Broadcast("showMsg", 2, string.Empty + affordable * price);
+			return affordable;
 		}
 		Messenger<int, string>.Broadcast("showMsg", 0, string.Empty);
 		return 0;

@@ -79,13 +79,13 @@ public class Store : MonoBehaviour
 
 	private void switchPage(GameObject[] curPage, GameObject[] nextPage)
 	{
-		foreach (GameObject gameObject in curPage)
+		foreach (GameObject pageObject in curPage)
 		{
-			gameObject.SetActiveRecursively(false);
+			pageObject.SetActiveRecursively(false);
 		}
-		foreach (GameObject gameObject2 in nextPage)
+		foreach (GameObject pageObject in nextPage)
 		{
-			gameObject2.SetActiveRecursively(true);
+			pageObject.SetActiveRecursively(true);
 		}
 	}
 }
