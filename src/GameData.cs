@@ -389,29 +389,26 @@ public class GameData : MonoBehaviour {
 		
 		bGameActivate = true;
 		for(int i=0;i<gunsBulletsClip.Length;i++){
-			int tmp = i;
-			if(!PlayerPrefs.HasKey(guns[tmp])){
-				PlayerPrefs.SetInt(guns[tmp], gunsBulletsClip[tmp]);
+			if(!PlayerPrefs.HasKey(guns[i])){
+				PlayerPrefs.SetInt(guns[i], gunsBulletsClip[i]);
 			} else {
-				gunsBulletsClip[tmp] = PlayerPrefs.GetInt(guns[tmp]);
+				gunsBulletsClip[i] = PlayerPrefs.GetInt(guns[i]);
 			}
 		}
 		
 		for(int i=0;i<gunBullets.Length;i++){
-			int tmp = i;
-			if(!PlayerPrefs.HasKey(guns[tmp]+ "G")){
-				PlayerPrefs.SetInt(guns[tmp]+ "G", gunBullets[tmp]);
+			if(!PlayerPrefs.HasKey(guns[i]+ "G")){
+				PlayerPrefs.SetInt(guns[i]+ "G", gunBullets[i]);
 			} else {
-				gunBullets[tmp] = PlayerPrefs.GetInt(guns[tmp]+ "G");
+				gunBullets[i] = PlayerPrefs.GetInt(guns[i]+ "G");
 			}
 		}
 		
 		for(int i=0;i<gunBActivate.Length;i++){
-			int tmp = i;
-			if(!PlayerPrefs.HasKey(guns[tmp]+ "A")){
-				PlayerPrefs.SetBool(guns[tmp]+ "A", gunBActivate[tmp]);
+			if(!PlayerPrefs.HasKey(guns[i]+ "A")){
+				PlayerPrefs.SetBool(guns[i]+ "A", gunBActivate[i]);
 			} else {
-				gunBActivate[tmp] = PlayerPrefs.GetBool(guns[tmp]+ "A");
+				gunBActivate[i] = PlayerPrefs.GetBool(guns[i]+ "A");
 			}
 		}
 		
@@ -526,9 +523,8 @@ public class GameData : MonoBehaviour {
 	
 	// Return currentTimeMillis
 	public static long currentTimeMillis() {
-		System.DateTime time1 = new System.DateTime(1970,1,1,0,0,0,0);
-		long currentTime = (long)(System.DateTime.UtcNow - time1).TotalMilliseconds;
-		return currentTime;
+		System.DateTime epoch = new System.DateTime(1970,1,1,0,0,0,0);
+		return (long)(System.DateTime.UtcNow - epoch).TotalMilliseconds;
 	}
 
 	
