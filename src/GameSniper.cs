@@ -114,13 +114,12 @@ public class GameSniper : MonoBehaviour
         GameObject oldPlayer = GameObject.Find("_Player");
 
         playerController = GameObject.Find("PlayerController").transform;
-        Transform t = playerController.transform;
-        Vector3 vector = playerController.eulerAngles;
+        Vector3 angles = playerController.eulerAngles;
 
         FingerEvent.xRotateValue = 0;
         FingerEvent.yRotateValue = 0;
 
-        t.eulerAngles = vector;
+        playerController.eulerAngles = angles;
 
         GameObject go = Instantiate(weapons[index], player.position, player.rotation) as GameObject;
         go.name = "_Player";
@@ -192,7 +191,7 @@ public class GameSniper : MonoBehaviour
     }
     public void FailLevel()
     {
-        Messenger<int>.Broadcast("switchWeapon", 8);
+        Messenger<int>.Broadcast("switchWeapon", (int)GUNS.NULL);
         if (GameData.curMode == GameMode.Level)
         {
             Messenger<MSGSHOW>.Broadcast("PopMsg", MSGSHOW.LevelModeGameOverFail);

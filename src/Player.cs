@@ -384,7 +384,7 @@ public class Player : MonoBehaviour
 
 		void Update ()
 		{
-            if (GameData.gameState != 0)
+            if (GameData.gameState != GameState.GAMEPLAY)
             {
                 return;
             }
@@ -422,8 +422,8 @@ public class Player : MonoBehaviour
             }
             else if (Input.GetKey("a"))
             {
-                Vector3 forward = playerController.transform.TransformDirection(Vector3.left);
-                cc.Move(forward * Time.deltaTime * moveSpeed);
+                Vector3 left = playerController.transform.TransformDirection(Vector3.left);
+                cc.Move(left * Time.deltaTime * moveSpeed);
             }
             else if (Input.GetKey("d"))
             {
