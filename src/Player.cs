@@ -501,8 +501,8 @@ public class Player : MonoBehaviour
 						 armGuiTextures1.enabled = false;
 						 enableShoot = true;
         } else {
-						GameObject sightObj = GameObject.Find ("CameraMain");
-						Camera.mainCamera.transform.rotation = sightObj.transform.rotation;
+						GameObject mainObj = GameObject.Find ("CameraMain");
+						Camera.mainCamera.transform.rotation = mainObj.transform.rotation;
 						Camera.mainCamera.fov = 60;
             sightObject.SetActiveRecursively (false);
         
