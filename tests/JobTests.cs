@@ -13,7 +13,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J1_SavedDataCarriesToTheNextRun()
+	public void SavedDataCarriesToTheNextRun()
 	{
 		string home = Directory.CreateTempSubdirectory().FullName;
 		string Run(string input)
@@ -34,7 +34,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J2_MenuOpensDialogsStoreAndExit()
+	public void MenuOpensDialogsStoreAndExit()
 	{
 		stage.Tap("Map2");
 		Assert.True(Shown("Map2Msg"));
@@ -54,7 +54,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J3_ResultDialogSavesAmmoAndCloseGoesToMenu()
+	public void ResultDialogSavesAmmoAndCloseGoesToMenu()
 	{
 		StartMatch();
 		GameData.gunBullets[0] = 7;
@@ -68,7 +68,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J4_StoreSelectsOwnedRiflesStartsOnAMapAndGoesBack()
+	public void StoreSelectsOwnedRiflesStartsOnAMapAndGoesBack()
 	{
 		stage.Tap("Weapons");
 		stage.Tap("Rifle1");
@@ -85,7 +85,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J5_StartPlacesTheArmedPlayerAndOffersTheGift()
+	public void StartPlacesTheArmedPlayerAndOffersTheGift()
 	{
 		GameData.saveCurSelectedGun(2);
 		GameData.level_DefaultMode_MAP1 = 2;
@@ -105,7 +105,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J6_HudShowsStateAndBuysWhatTheCoinsPay()
+	public void HudShowsStateAndBuysWhatTheCoinsPay()
 	{
 		StartMatch();
 		Assert.Contains("Ammo=15/2 HudMedical=5 HudCoins=1200 Level=1 Life=100/100 Kills=0/6", stage.Show());
@@ -127,7 +127,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J6_MedkitHealsUpToFullOrBuysFiveWhenNoneAreLeft()
+	public void MedkitHealsUpToFullOrBuysFiveWhenNoneAreLeft()
 	{
 		StartMatch();
 		Player.lifeValue = 90;
@@ -144,7 +144,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J6_HideTogglesOncePerHalfSecond()
+	public void HideTogglesOncePerHalfSecond()
 	{
 		StartMatch();
 		stage.Tap("NoHide");
@@ -159,7 +159,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J6_SwitchGoesRifleToSixToSevenAndBack()
+	public void SwitchGoesRifleToSixToSevenAndBack()
 	{
 		StartMatch();
 		foreach (string gun in new[] { "P90", "Grenades", "DESERTEAGLE" })
@@ -171,7 +171,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J7_ShotsHitBodyHeadWallAndGrenadesFly()
+	public void ShotsHitBodyHeadWallAndGrenadesFly()
 	{
 		StartMatch();
 		var enemy = new GameObject("Enemy") { tag = "GangsterBody" };
@@ -201,7 +201,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J8_ReloadFillsTheClipFromASpare()
+	public void ReloadFillsTheClipFromASpare()
 	{
 		StartMatch();
 		stage.Tap("Reload");
@@ -231,7 +231,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J9_ScopeZoomsAndAShotDropsItForAWhile()
+	public void ScopeZoomsAndAShotDropsItForAWhile()
 	{
 		StartMatch();
 		stage.Tap("SwitchShoot");
@@ -255,7 +255,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J10_DamageIsScaledAndDeathFailsTheLevel()
+	public void DamageIsScaledAndDeathFailsTheLevel()
 	{
 		GameData.saveDefensePower(10000);
 		StartMatch();
@@ -271,7 +271,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J11_MedkitAppearsOnlyWhenHurtAndShootingItHeals()
+	public void MedkitAppearsOnlyWhenHurtAndShootingItHeals()
 	{
 		StartMatch();
 		stage.Wait(60);
@@ -286,7 +286,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J12_EachPayItemDeliversItsGoods()
+	public void EachPayItemDeliversItsGoods()
 	{
 		GameObject main = GameObject.Find("GameSniper");
 		void Pay(string item, int coins)
@@ -324,7 +324,7 @@ public class JobTests : GameTest
 	[Theory]
 	[InlineData(null)]
 	[InlineData("com.other.game")]
-	public void J13_NothingRunsWithoutTheGamesPackage(string package)
+	public void NothingRunsWithoutTheGamesPackage(string package)
 	{
 		Boot(package);
 		StartMatch();
@@ -334,7 +334,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J14_TapsFireOnReleaseButNotUnderADialogOrAnNguiButton()
+	public void TapsFireOnReleaseButNotUnderADialogOrAnNguiButton()
 	{
 		GUITexture sound = GameObject.Find("SoundOn").GetComponent<GUITexture>();
 		Rect r = sound.GetScreenRect();
